@@ -31,8 +31,7 @@ namespace CalsaZa
         }
 
         /// <summary>
-        /// Never assigned in this class, so GetI2C_Speed returns 0 even after InitI2C_Bus or
-        /// I2CSetSpeed.
+        /// The speed last handed to the bus by InitI2C_Bus or I2CSetSpeed.
         /// </summary>
         private static int I2C_Speed;
 
@@ -294,6 +293,7 @@ namespace CalsaZa
                     // Stores the timeout separately before the speed call, which also receives it.
                     FT260_I2CFunctions.Set_I2CTimeout = Timeout;
                     FT260_I2CFunctions.FT260_SetI2CSpeed_timeout(Speed, Timeout);
+                    I2C_Speed = Speed;
                     I2C_Ready = true;
                 }
                 else
@@ -615,6 +615,7 @@ namespace CalsaZa
                 if (Init_USB_SelectDevice.Get_Connected_Device == "FT260")
                 {
                     ready = FT260_I2CFunctions.FT260_SetI2CSpeed(Speed);
+                    I2C_Speed = Speed;
                 }
                 return ready;
             }

@@ -1082,8 +1082,8 @@ namespace PrilaTix
         /// <returns>Returns true if the initialization was successful. The class object Dev will be populated with the driver object for other methods</returns>
         public static bool FT260_init_by_Path()
         {
-            // This local hides the static DeviceList, so GetDeviceList keeps returning -1.
-            int DeviceList = 0;
+            DeviceList = 0;
+            bool I2C_Found = false;
 
             try
             {
@@ -1119,13 +1119,19 @@ namespace PrilaTix
                         // An interface that accepts I2C master init is taken as the right one. Any
                         // other interface is closed and the search moves on.
                         if(FT260_Dll_Functions.FT260_I2CMaster_Init(Device, 100)== FT260_Dll_Functions.FT260_STATUS.FT260_OK)
+                        {
+                            I2C_Found = true;
                             break;
+                        }
                         FT260_Dll_Functions.FT260_Close(Device);
                     }
                 }
 
-                // This is reached even when no interface matched. In that case it hands out the
-                // last handle, which may already be closed, and the method still returns true.
+                // No interface matched or took I2C init: nothing is open.
+                if (!I2C_Found)
+                    return false;
+
+                initTimer();
                 FT260_GPIOFunctions.SetDevice = Device;
                 FT260_I2CFunctions.SetDevice = Device;
 
@@ -1140,7 +1146,7 @@ namespace PrilaTix
         public static bool FT260_init_VID_PID()
         {
             FT260_Dll_Functions.FT260_STATUS ffStatus;
-            int DeviceList = 0;
+            DeviceList = 0;
 
             ffStatus = FT260_Dll_Functions.FT260_CreateDeviceList(ref DeviceList);
 
@@ -1168,6 +1174,7 @@ namespace PrilaTix
             }
             else return false;
 
+            initTimer();
             FT260_GPIOFunctions.SetDevice = Device;
             FT260_I2CFunctions.SetDevice = Device;
 
@@ -1247,10 +1254,11 @@ namespace PrilaTix
                 {
                     string DEV = "";
 
-                    // Only the path-based FT260 init is tried, so a successful return always
-                    // yields "FT260". A failure throws out of the getter.
-                    FT260_Init.FT260_init_by_Path();
-                    DEV = "FT260";
+                    // Only the path-based FT260 init is tried, so this yields "FT260" only when
+                    // it opened a device, and "" when none was found. A failed open throws out of
+                    // the getter.
+                    if (FT260_Init.FT260_init_by_Path())
+                        DEV = "FT260";
 
                     Sensor_Xplorer_Lib.Clear_Error();
                     return DEV;
@@ -1353,6 +1361,7 @@ namespace PrilaTix
             set
             {
                 Connected_Device = value;
+                Connection_Status = Connected_Device == "FT260";
             }
         }
 
