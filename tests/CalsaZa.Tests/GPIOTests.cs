@@ -58,20 +58,24 @@ namespace CalsaZa.Tests
                 Assert.True(Sensor_Xplorer_Lib.Xplorer_Config_GPIO(pin, 0, OUTPUT));
             }
             Sensor_Xplorer_Lib.Xplorer_Config_GPIO(9, 0, INPUT);
-            Sensor_Xplorer_Lib.SetGPIO(7, 0);
-            Sensor_Xplorer_Lib.SetGPIO(0, 0);
+            foreach (int pin in new[] { 7, 0, 2 })
+            {
+                Sensor_Xplorer_Lib.SetGPIO(pin, 0);
+            }
 
             Assert.True(Sensor_Xplorer_Lib.Xplorer_SetGPIO(0, 1)); // Xplorer_GPIO_STC_RESET: pin 7
-            Assert.Equal(1, Sensor_Xplorer_Lib.GetGPIOPin(7));
-            Assert.Equal(0, Sensor_Xplorer_Lib.GetGPIOPin(0));
-
+            Assert.Equal(new[] { 1, 0, 0 }, new[] { Sensor_Xplorer_Lib.GetGPIOPin(7), Sensor_Xplorer_Lib.GetGPIOPin(0), Sensor_Xplorer_Lib.GetGPIOPin(2) });
             Sensor_Xplorer_Lib.Xplorer_SetGPIO(1, 1); // Xplorer_GPIO_SENSOR: pin 0
             Assert.Equal(1, Sensor_Xplorer_Lib.GetGPIOPin(0));
+            Assert.Equal(0, Sensor_Xplorer_Lib.GetGPIOPin(2));
             Sensor_Xplorer_Lib.Xplorer_SetGPIO(2, 1); // Xplorer_GPIO_MAG_RESET: pin 2
-            Sensor_Xplorer_Lib.Xplorer_SetGPIO(2, 0);
-            Assert.Equal(0, Sensor_Xplorer_Lib.Xplorer_ReadGPIO(2));
-            Assert.Equal(1, Sensor_Xplorer_Lib.Xplorer_ReadGPIO(1));
+            Assert.Equal(1, Sensor_Xplorer_Lib.GetGPIOPin(2));
 
+            Sensor_Xplorer_Lib.SetGPIO(0, 0);
+            Assert.Equal(0, Sensor_Xplorer_Lib.Xplorer_ReadGPIO(1));
+            Assert.Equal(1, Sensor_Xplorer_Lib.Xplorer_ReadGPIO(2));
+
+            Assert.Equal(0, Sensor_Xplorer_Lib.Xplorer_ReadGPIO(0));
             Environment.SetEnvironmentVariable("FT260_STANDIN_INPUTS", "0x0800");
             Assert.Equal(1, Sensor_Xplorer_Lib.Xplorer_ReadGPIO(0)); // INTERRUPT_INPUT: pin 9
         }
