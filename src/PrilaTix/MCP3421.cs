@@ -46,15 +46,14 @@ namespace PrilaTix
                 }
 
                 int Data_Value = 0;
-                // With three bytes the first two are combined high byte first; otherwise the byte
-                // order is reversed.
+                // The chip sends the code high byte first, as a signed 16-bit value.
                 if (BytesToRead == 3)
                 {
-                    Data_Value = (RegDat[0] << 8) | (RegDat[1]);
+                    Data_Value = (short)((RegDat[0] << 8) | (RegDat[1]));
                 }
                 else
                 {
-                    Data_Value = (RegDat[1] << 8) | (RegDat[0]);
+                    Data_Value = (short)((RegDat[0] << 8) | (RegDat[1]));
                 }
 
                 return Data_Value;

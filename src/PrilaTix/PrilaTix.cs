@@ -56,9 +56,6 @@ namespace PrilaTix
                 string Text = "\t";
                 sw.WriteLine(Timestamp + Text + ErrorMessage);
                 sw.Close();
-                // WriteErrorLog always ends by throwing. Every caller that logs through it
-                // therefore leaves by an exception, unless it catches one.
-                throw new Exception(ErrorMessage);
             }
             catch(Exception Ex)
             {
@@ -121,9 +118,6 @@ namespace PrilaTix
                 {
                     ErrorHandler.SetErrorMessage = Message;
                     ErrorHandler.SetErrorNumber = ErrorNumber;
-                    // WriteErrorLog always throws, so the catch below runs for every nonzero code.
-                    // Its own WriteErrorLog call throws again, out of this method. In practice
-                    // only code 0 reaches the return.
                     WriteErrorLog("ErrorNumber: " + ErrorNumber.ToString() + " Message: " + Message);
                 }
             }
@@ -176,30 +170,28 @@ namespace PrilaTix
                             Error += Message + ";\n";
                             WriteErrorLog(Message + " " + i2c_status.ToString("X"));
                             break;
-                        // 6 cannot be produced by a single-bit mask, so this case is never
-                        // matched.
-                        case 6:
+                        case 8:
                             Message = "data not acknowledged during last operation";
                             ErrorHandler.SetErrorMessage = Message;
                             ErrorHandler.SetErrorNumber = i2c_status;
                             Error += Message + ";\n";
                             WriteErrorLog(Message + " " + i2c_status.ToString("X"));
                             break;
-                        case 8:
+                        case 16:
                             Message = "arbitration lost during last operation";
                             ErrorHandler.SetErrorMessage = Message;
                             ErrorHandler.SetErrorNumber = i2c_status;
                             Error += Message + ";\n";
                             WriteErrorLog(Message + " " + i2c_status.ToString("X"));
                             break;
-                        case 16:
+                        case 32:
                             Message = "controller idle";
                             ErrorHandler.SetErrorMessage = Message;
                             ErrorHandler.SetErrorNumber = i2c_status;
                             Error += Message + ";\n";
                             WriteErrorLog(Message + " " + i2c_status.ToString("X"));
                             break;
-                        case 32:
+                        case 64:
                             Message = "bus busy";
                             ErrorHandler.SetErrorMessage = Message;
                             ErrorHandler.SetErrorNumber = i2c_status;
@@ -210,14 +202,9 @@ namespace PrilaTix
                             break;
                     }
 
-                    // These lines run on every pass, including passes whose bit is clear, with the
-                    // Message left from an earlier pass.
+                    // After the last pass the stored error holds every set bit and the whole status.
                     ErrorHandler.SetErrorMessage = Error;
                     ErrorHandler.SetErrorNumber = number;
-                    Error += Message + ";\n";
-                    // WriteErrorLog throws, so the first pass leaves the loop. The catch then logs
-                    // and throws again, and the return below is not reached.
-                    WriteErrorLog(Message + " " + i2c_status.ToString("X"));
                 }
             }
             catch (Exception ex)
@@ -507,9 +494,9 @@ namespace PrilaTix
         {
             try
             {
-                // The status returned by the driver is ignored, so this method returns true
-                // whether the call succeeded or not.
-                FT260_Dll_Functions.FT260_SetWakeupInterrupt((IntPtr)Device, status);
+                FT260_Dll_Functions.FT260_STATUS res = FT260_Dll_Functions.FT260_SetWakeupInterrupt((IntPtr)Device, status);
+                if (res != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
+                    throw new Exception(FT260_Error.GetErrorByNumber((int)res));
                 return true;
             }
             catch (Exception ex)
@@ -597,13 +584,12 @@ namespace PrilaTix
         {
             set
             {
-                // The value is stored before the check, so a negative timeout stays in effect even
-                // though an exception is thrown.
-                I2C_Timeout = value;
-                if (I2C_Timeout < 0)
+                // A negative timeout is refused and the stored one is kept.
+                if (value < 0)
                 {
                     throw new Exception("The timeout can not be smaller than 0");
                 }
+                I2C_Timeout = value;
             }
         }
 
@@ -801,10 +787,10 @@ namespace PrilaTix
                     if ((Command_I2C_FLAG & 0x03) < 0x02 || (Command_I2C_FLAG & 0x03) > 0x03)
                         MessageBox.Show("Start condition is missing", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-                    // The result of the command write is overwritten by the status call below, so
-                    // a failed write is only caught through the controller status.
+                    // The status call refreshes the controller state; only the driver result of the
+                    // write decides success.
                     res = FT260_Dll_Functions.FT260_I2CMaster_Write(Device, SlaveAddress, Command_I2C_FLAG, Command_Array, (UInt32)Command_Array.Length, ref bytesWritten);
-                    res = FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
+                    FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
 
                     if (res != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
                         throw new Exception(FT260_Error.GetErrorByNumber((int)res));
@@ -814,21 +800,25 @@ namespace PrilaTix
                     if (FT260_Dll_Functions.FT260_Lib_Version == "1.0.0.0")
                     {
                         res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAddress, Read_I2C_FLAG, Read_Data, (UInt32)Read_Length, ref bytesEffected);
-                        res = FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
+                        FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
                     }
                     else
                     {
                         res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAddress, Read_I2C_FLAG, Read_Data, (UInt32)Read_Length, ref bytesEffected, 1000);
-                        res = FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
+                        FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
                     }
                     if (res != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
                         throw new Exception(FT260_Error.GetErrorByNumber((int)res));
 
                     status = FT260_GetI2CStatus();
-                    // 0x20 has only the "bus busy" bit set in the name table. It is treated as the
-                    // expected status after a read, so any other value is reported as an error.
+                    // 0x20 has only the "controller idle" bit set in the name table. It is treated as
+                    // the expected status after a read, so any other value is reported as an error.
                     if (status != 0x20)
                         throw new Exception("ErrorNumber" + status.ToString() + " Error Message: " + FT260_Error.GetI2C_Error(status));
+
+                    // A short read is treated as a failure, as in FT260_Read_I2C.
+                    if (Read_Length != (long)bytesEffected)
+                        throw new Exception("amoung of readed Bytes is not valid");
 
                     return Read_Data;
                 }
@@ -867,12 +857,12 @@ namespace PrilaTix
                 if(FT260_Dll_Functions.FT260_Lib_Version  != "1.0.0.0")
                 {
                     res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAdress, Read_I2C_Flag, Read_Data, (UInt32)Read_Length, ref bytesEffected,1000);
-                    res = FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
+                    FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
                 }
                 else
                 {
                     res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAdress, Read_I2C_Flag, Read_Data, (UInt32)Read_Length, ref bytesEffected);
-                    res = FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
+                    FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
                 }
                 I2C_Status = status;
                 if (res != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
@@ -1001,6 +991,9 @@ namespace PrilaTix
         }
         static private void initTimer()
         {
+            // A reconnect stops the poll of the earlier connection.
+            if (ATimer != null)
+                ATimer.Dispose();
             ATimer = new System.Timers.Timer();
             ATimer.Interval = 10;
             ATimer.Elapsed += new ElapsedEventHandler(timerEvent);
@@ -1158,14 +1151,13 @@ namespace PrilaTix
                 if (FT260_Dll_Functions.FT260_I2CMaster_Init(Device, 100) != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
                 {
                     FT260_Dll_Functions.FT260_Close(Device);
-                    if (FT260_Dll_Functions.FT260_OpenByVidPid(Vid, Pid, 1, ref Device) != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
+                    if ((ffStatus = FT260_Dll_Functions.FT260_OpenByVidPid(Vid, Pid, 1, ref Device)) != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
                     {
                         FT260_Dll_Functions.FT260_Close(Device);
-                        // The message shows the earlier successful open status, not the status of
-                        // the call that failed.
+                        // The message shows the status of the call that failed.
                         throw new Exception("Function: FT260_Init() Message: " + FT260_Error.GetErrorByNumber((int)ffStatus));
                     }
-                    if (FT260_Dll_Functions.FT260_I2CMaster_Init(Device, 100) != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
+                    if ((ffStatus = FT260_Dll_Functions.FT260_I2CMaster_Init(Device, 100)) != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
                     {
                         FT260_Dll_Functions.FT260_Close(Device);
                         throw new Exception("Function: FT260_Init() Message: " + FT260_Error.GetErrorByNumber((int)ffStatus));

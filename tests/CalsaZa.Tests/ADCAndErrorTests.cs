@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using CalsaZa;
+using PrilaTix;
 using Xunit;
 
 namespace CalsaZa.Tests
@@ -17,6 +18,12 @@ namespace CalsaZa.Tests
 
             // 12 bits at gain 1: one code per millivolt.
             Assert.Equal(1234, Sensor_Xplorer_Lib.GetADC(0));
+            // Two bytes hold the same code, upper byte first.
+            Assert.Equal(1234, MCP3421.GetADC_Value(2));
+
+            // A negative input gives a negative code.
+            Environment.SetEnvironmentVariable("FT260_STANDIN_ADC_MV", "-100");
+            Assert.Equal(-100, Sensor_Xplorer_Lib.GetADC(0));
         }
 
         [Fact]

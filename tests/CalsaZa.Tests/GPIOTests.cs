@@ -44,7 +44,7 @@ namespace CalsaZa.Tests
         {
             Sensor_Xplorer_Lib.ConfigGPIO(3, 0, INPUT);
 
-            Assert.ThrowsAny<Exception>(() => Sensor_Xplorer_Lib.SetGPIO(3, 1));
+            Assert.Equal("Number: 15\tGPIO_WRONG_DIRECTION", Assert.ThrowsAny<Exception>(() => Sensor_Xplorer_Lib.SetGPIO(3, 1)).Message);
 
             Assert.Contains("GPIO_WRONG_DIRECTION", Sensor_Xplorer_Lib.GetErrorMessage);
             Assert.Equal(15, Sensor_Xplorer_Lib.GetErrorNumber);

@@ -67,6 +67,10 @@ namespace CalsaZa.Tests
 
             Assert.Equal(0x04, Sensor_Xplorer_Lib.Get_I2C_MasterStatus & 0x04);
             Assert.Contains("Slave address was not acknowledged during the last operation", Sensor_Xplorer_Lib.Get_I2C_Errors);
+            // The combined call names each status bit that is set, once.
+            Assert.Equal("ErrorNumber38 Error Message: error condition;\nslave address was not acknowledged during last operation;\ncontroller idle;\n",
+                Assert.ThrowsAny<Exception>(() => Sensor_Xplorer_Lib.I2CWriteAndReadBytes(0x33, START, START_AND_STOP, new byte[] { 0x00 }, 1)).Message);
+            Assert.Equal(0x26, Sensor_Xplorer_Lib.GetErrorNumber);
             Assert.True(FT260_I2CFunctions.FT260_ResetI2C());
             Assert.Equal(0x20, Sensor_Xplorer_Lib.GetI2C_Status);
         }
