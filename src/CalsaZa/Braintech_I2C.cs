@@ -14,7 +14,7 @@ namespace CalsaZa
         public  const string _File = @"C:\Users\Public\Sellevik\Librarys\usb2.dll";
 
       /// <summary>
-      /// DefNum picks the device; the callers shown always pass 0.
+      /// DefNum picks the device; I2C_Braintech passes its caller's DefNum.
       /// </summary>
       [DllImport(_File, SetLastError = true)]
         public static extern byte UsbI2CSetTimeout(byte DefNum, UInt32 timeout);

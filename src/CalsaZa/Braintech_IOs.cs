@@ -19,7 +19,7 @@ namespace CalsaZa
         public static extern byte UsbSetIODir(byte DefNum, byte LineNum, byte State);
 
         [DllImport(_File, SetLastError = true)]
-        public static extern byte UsbGetIOState(byte DefNum, byte LineNum, byte State);
+        public static extern byte UsbGetIOState(byte DefNum, byte LineNum, ref byte State);
 
         [DllImport(_File, SetLastError = true)]
         public static extern byte UsbSetPortState(byte DefNum, byte PortNum, byte State);
@@ -28,7 +28,7 @@ namespace CalsaZa
         public static extern byte UsbSetPortDir(byte DefNum, byte PortNum, byte State);
 
         [DllImport(_File, SetLastError = true)]
-        public static extern byte UsbGetPortState(byte DefNum, byte PortNum, byte State);
+        public static extern byte UsbGetPortState(byte DefNum, byte PortNum, ref byte State);
 
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace CalsaZa
         
 
         [DllImport(@"C:\Users\Public\Sellevik\Librarys\usb2.dll", SetLastError = true)]
-        public static extern void UsbGetVersion(char[]version);
+        public static extern void UsbGetVersion([Out] char[]version);
 
         
 

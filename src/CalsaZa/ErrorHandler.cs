@@ -88,7 +88,7 @@ namespace CalsaZa
         /// </summary>
         public static string GetBraintechErrorMessage(int ErrorNumber)
         {
-            string message = "Number: " + Error_Number.ToString() + "\tnot Defined";
+            string message = "Number: " + ErrorNumber.ToString() + "\tnot Defined";
 
             try
             {

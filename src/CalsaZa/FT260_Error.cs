@@ -39,8 +39,6 @@ namespace CalsaZa
                     String Seperator = "\t";
                     file.WriteLine(TimeStamp + Seperator + ErrorMessage);
                     file.Close();
-
-                throw new Exception(ErrorMessage);
             }
              catch (Exception e)
              {
@@ -105,8 +103,7 @@ namespace CalsaZa
 
 
            // Code 0 is neither recorded nor logged. Any other code is recorded in ErrorHandler and
-           // written to the log, and because WriteErrorLog throws, the caller then receives an
-           // exception.
+           // written to the log once.
            if (ErrorNumber != 0)
                 {
                     ErrorHandler.SetErrorMessage = message;
@@ -169,28 +166,28 @@ namespace CalsaZa
                             message = message + Error + ";\n";
                             WriteErrorLog(Error + " " + err.ToString("X"));
                             break;
-                        case 0x06:
+                        case 0x08:
                             Error = "data not acknowledged during last operation";
                             ErrorHandler.SetErrorMessage = Error;
                             ErrorHandler.SetErrorNumber = err;
                             message = message + Error + ";\n";
                             WriteErrorLog(Error + " " + err.ToString("X"));
                             break;
-                        case 0x08:
+                        case 0x10:
                             Error = "arbitration lost during last operation";
                             ErrorHandler.SetErrorMessage = Error;
                             ErrorHandler.SetErrorNumber = err;
                             message = message + Error + ";\n";
                             WriteErrorLog(Error + " " + err.ToString("X"));
                             break;
-                        case 0x10:
+                        case 0x20:
                             Error = "controller idle";
                             ErrorHandler.SetErrorMessage = Error;
                             ErrorHandler.SetErrorNumber = err;
                             message = message + Error + ";\n";
                             WriteErrorLog(Error + " " + err.ToString("X"));
                             break;
-                        case 0x20:
+                        case 0x40:
                             Error = "bus busy";
                             ErrorHandler.SetErrorMessage = Error;
                             ErrorHandler.SetErrorNumber = err;
@@ -200,8 +197,6 @@ namespace CalsaZa
                     }  
                     ErrorHandler.SetErrorMessage = message;
                     ErrorHandler.SetErrorNumber = number; 
-                    message = message + Error + ";\n";
-                    WriteErrorLog(Error + " " + err.ToString("X"));
                 }
             }
             catch(Exception e)

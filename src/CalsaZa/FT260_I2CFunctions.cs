@@ -46,13 +46,12 @@ namespace CalsaZa
         {
             set
             {
-                // The value is stored before the range check, so a negative timeout stays stored
-                // even though the setter throws.
-                I2C_Timeout = value;
-                if(I2C_Timeout < 0)
+                // A negative timeout is refused and the stored one is kept.
+                if(value < 0)
                 {
                     throw new Exception("The timeout can not be smaller than 0");
                 }
+                I2C_Timeout = value;
             }
         }
 
@@ -268,8 +267,6 @@ namespace CalsaZa
                     throw new Exception(FT260_Error.GetErrorByNumber((int)FT260Status));
                 }
 
-                // Unlike FT260_Read_I2C, the returned byte count is not compared with Read_Length,
-                // so a short read returns a partly filled buffer.
                 FT260Status = FT260_Dll_Functions.FT260_I2CMaster_Read(
                    Device,
                    SlaveAddress,
@@ -291,6 +288,12 @@ namespace CalsaZa
                 if(ReadStatus != 0x20)
                 {
                     throw new Exception("ErrorNumber" + ReadStatus + " Error Message: " + FT260_Error.GetI2C_Error(ReadStatus));
+                }
+
+                // As in FT260_Read_I2C, a short read is a failure.
+                if(Read_Length != Read_BytesRead)
+                {
+                    throw new Exception("amoung of readed Bytes is not valid");
                 }
 
                    return Reading;

@@ -75,6 +75,12 @@ namespace CalsaZa
         
         private static void initTimer()
         {
+            // A new init stops the poll of the earlier one.
+            if (ATimer != null)
+            {
+                ATimer.Dispose();
+            }
+
             ATimer = new System.Timers.Timer();
 
             // Polls the chip every 10 ms.

@@ -16,7 +16,7 @@ namespace CalsaZa
             {
                 // A zero return from the native call means failure; the adapter's own error code
                 // is then fetched and translated.
-                if (Braintech_I2C.UsbI2CSetTimeout(0, timeout) == 0)
+                if (Braintech_I2C.UsbI2CSetTimeout(DefNum, timeout) == 0)
                 {
                     throw new Exception(ErrorHandler.GetBraintechErrorMessage(Braintech_I2C.UsbGetError()));
                 }
@@ -41,7 +41,7 @@ namespace CalsaZa
         {
             try
             {
-                if (Braintech_I2C.UsbI2CSetSpeed(0, speed) == 0)
+                if (Braintech_I2C.UsbI2CSetSpeed(DefNum, speed) == 0)
                 {
                     throw new Exception(ErrorHandler.GetBraintechErrorMessage(Braintech_I2C.UsbGetError()));
                 }
@@ -64,7 +64,7 @@ namespace CalsaZa
         {
             try
             {
-                if (Braintech_I2C.UsbI2CWriteByte(0, Address, Data) == 0)
+                if (Braintech_I2C.UsbI2CWriteByte(DefNum, Address, Data) == 0)
                 {
                     throw new Exception(ErrorHandler.GetBraintechErrorMessage(Braintech_I2C.UsbGetError()));
                 }
@@ -87,7 +87,7 @@ namespace CalsaZa
         {
             try
             {
-                if (Braintech_I2C.UsbI2CWriteBytes(0, Address, Length, Buffer) == 0)
+                if (Braintech_I2C.UsbI2CWriteBytes(DefNum, Address, Length, Buffer) == 0)
                 {
                     throw new Exception(ErrorHandler.GetBraintechErrorMessage(Braintech_I2C.UsbGetError()));
                 }

@@ -57,11 +57,11 @@ namespace CalsaZa
 
 
 
-        public static bool UsbGetIOState(byte DefNum, byte LineNum, byte State)
+        public static bool UsbGetIOState(byte DefNum, byte LineNum, ref byte State)
         {
             try
             {
-                if (Braintech_IOs.UsbSetIOState(DefNum, LineNum, State) == 0)
+                if (Braintech_IOs.UsbGetIOState(DefNum, LineNum, ref State) == 0)
                 {
                     throw new Exception(ErrorHandler.GetBraintechErrorMessage(Braintech_IOs.UsbGetError()));
                 }
@@ -131,14 +131,13 @@ namespace CalsaZa
 
 
         /// <summary>
-        /// Only success or failure reaches the caller; State is passed by value, so no port reading
-        /// comes back through it.
+        /// The port reading comes back through State.
         /// </summary>
-        public static bool UsbGetPortState(byte DefNum, byte PortNum, byte State)
+        public static bool UsbGetPortState(byte DefNum, byte PortNum, ref byte State)
         {
             try
             {
-                if (Braintech_IOs.UsbGetPortState(DefNum, PortNum, State) == 0)
+                if (Braintech_IOs.UsbGetPortState(DefNum, PortNum, ref State) == 0)
                 {
                     throw new Exception(ErrorHandler.GetBraintechErrorMessage(Braintech_IOs.UsbGetError()));
                 }

@@ -126,6 +126,7 @@ namespace CalsaZa
              }
              catch (Exception ex)
              {
+                 Connection_Status = false;
 
                  ErrorHandler.SetErrorMessage = ex.Message;
 

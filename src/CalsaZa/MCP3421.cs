@@ -104,17 +104,16 @@ namespace CalsaZa
                 ADC_Value = 0;
 
                 
-                // With 3 bytes, bytes 0 and 1 hold the result big-endian, e.g. 0x12,0x34,cfg gives
-                // 0x1234; any other length uses bytes 0 and 1 little-endian, needing at least 2
-                // bytes.
+                // Bytes 0 and 1 hold the result big-endian, e.g. 0x12,0x34,cfg gives 0x1234, needing
+                // at least 2 bytes.
                 if (BytesToRead == 3)
                 {
-                    // The value is not sign-extended; 0xFFFF gives 65535.
-                    ADC_Value = (ADC_Reading[0] << 8) | ADC_Reading[1];
+                    // The value is sign-extended; 0xFFFF gives -1.
+                    ADC_Value = (short)((ADC_Reading[0] << 8) | ADC_Reading[1]);
                 }
                 else
                 {
-                    ADC_Value = (ADC_Reading[1] << 8) | ADC_Reading[0];
+                    ADC_Value = (short)((ADC_Reading[0] << 8) | ADC_Reading[1]);
                 }
 
 
