@@ -105,16 +105,8 @@ namespace CalsaZa
 
                 
                 // Bytes 0 and 1 hold the result big-endian, e.g. 0x12,0x34,cfg gives 0x1234, needing
-                // at least 2 bytes.
-                if (BytesToRead == 3)
-                {
-                    // The value is sign-extended; 0xFFFF gives -1.
-                    ADC_Value = (short)((ADC_Reading[0] << 8) | ADC_Reading[1]);
-                }
-                else
-                {
-                    ADC_Value = (short)((ADC_Reading[0] << 8) | ADC_Reading[1]);
-                }
+                // at least 2 bytes. The value is sign-extended; 0xFFFF gives -1.
+                ADC_Value = (short)((ADC_Reading[0] << 8) | ADC_Reading[1]);
 
 
                 return ADC_Value;

@@ -47,14 +47,7 @@ namespace PrilaTix
 
                 int Data_Value = 0;
                 // The chip sends the code high byte first, as a signed 16-bit value.
-                if (BytesToRead == 3)
-                {
-                    Data_Value = (short)((RegDat[0] << 8) | (RegDat[1]));
-                }
-                else
-                {
-                    Data_Value = (short)((RegDat[0] << 8) | (RegDat[1]));
-                }
+                Data_Value = (short)((RegDat[0] << 8) | (RegDat[1]));
 
                 return Data_Value;
             }
