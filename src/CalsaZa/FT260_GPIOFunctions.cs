@@ -66,7 +66,7 @@ namespace CalsaZa
                 {
                     throw new Exception(FT260_Error.GetErrorByNumber((int)status));
                 }
-                return (int)value;
+                return value;
             }
             catch (Exception e)
             {

@@ -70,8 +70,6 @@ namespace CalsaZa
         {
             try
             {
-                IntPtr device = Device;
-
                 FT260_Dll_Functions.FT260_STATUS FT260Status;
 
                         
@@ -101,8 +99,6 @@ namespace CalsaZa
         {
             try
             {
-                IntPtr device = Device;
-
                 FT260_Dll_Functions.FT260_STATUS FT260Status;
 
 
@@ -147,7 +143,7 @@ namespace CalsaZa
             ATimer = new System.Timers.Timer();
             // Interval of 1 ms; actual Windows timer resolution is coarser, so Time_Counter counts
             // ticks, not exact milliseconds.
-            ATimer.Interval = ((Double)1);
+            ATimer.Interval = 1;
             ATimer.Elapsed += new System.Timers.ElapsedEventHandler(timerEvent);
             ATimer.AutoReset = true;
 
@@ -179,7 +175,6 @@ namespace CalsaZa
 
             try
             {
-                IntPtr device = Device;
                 // Keeps only the two start bits of the flag; exactly one of them must be set for a
                 // valid transfer start.
                 var i2c_no_stop = I2C_FLAG & ((int)I2C_FLAG_Enum.FT260_I2C_START | (int)I2C_FLAG_Enum.FT260_I2C_REPEATED_START);
@@ -237,8 +232,6 @@ namespace CalsaZa
 
             try
             {
-                IntPtr device = Device;
-
                 // Same start-bit check as in FT260_WriteI2C, applied to the command flag only; the
                 // read flag is not checked.
                 if(!((Command_I2C_FLAG & ((int)I2C_FLAG_Enum.FT260_I2C_START | (int)I2C_FLAG_Enum.FT260_I2C_REPEATED_START)) 
@@ -382,8 +375,6 @@ namespace CalsaZa
             
             try
             {
-                IntPtr device = Device;
-
                 FT260_Dll_Functions.FT260_STATUS FT260Status;
 
 
@@ -413,8 +404,6 @@ namespace CalsaZa
         {
             try
             {
-                IntPtr device = Device;
-
                 FT260_Dll_Functions.FT260_STATUS FT260Status;
                                 
                 FT260Status = FT260_Dll_Functions.FT260_I2CMaster_Reset(Device);

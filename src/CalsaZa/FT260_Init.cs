@@ -84,7 +84,7 @@ namespace CalsaZa
             ATimer = new System.Timers.Timer();
 
             // Polls the chip every 10 ms.
-            ATimer.Interval = ((double)10);
+            ATimer.Interval = 10;
 
             ATimer.Elapsed += new System.Timers.ElapsedEventHandler(timerEvent);
 
@@ -213,8 +213,6 @@ namespace CalsaZa
 
             try
             {
-                IntPtr device = Device;
-                
                 FT260_Dll_Functions.FT260_STATUS FT260Status;
 
                 // The watchdog timer is not stopped here, so it keeps polling the closed handle

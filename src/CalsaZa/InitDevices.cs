@@ -112,8 +112,6 @@ namespace CalsaZa
             foreach (var device in collection)
 
             {
-                String DeviceID = (string)device.GetPropertyValue("DeviceID");
-
                 // The match is on manufacturer or description, so one board can appear more than
                 // once if it has several PnP entries.
                 if ((string)device.GetPropertyValue("Manufacturer") == "Braintechnology" ||

@@ -52,11 +52,9 @@ namespace PrilaTix
         {
             try
             {
-                bool test = Directory.Exists(Path);
                 // The path is expected to end in a separator, because the file name is appended
                 // without one.
-                bool test1 = File.Exists(Path + "ErrorLog.txt");
-                if (test == false || test1 == false)
+                if (!Directory.Exists(Path) || !File.Exists(Path + "ErrorLog.txt"))
                 {
                     // CreateDirectory does nothing if the folder already exists. Creating the
                     // StreamWriter with no append flag truncates the file, but this branch runs
@@ -89,8 +87,7 @@ namespace PrilaTix
             try
             {
                 String Date = DateTime.UtcNow.ToString();
-                String Seperater = "\t";
-                Writer.WriteLine(Date + Seperater + ErrorMessage);
+                Writer.WriteLine(Date + "\t" + ErrorMessage);
                 // Closing the writer again in the catch block is harmless because
                 // StreamWriter.Close can be called more than once.
                 Writer.Close();

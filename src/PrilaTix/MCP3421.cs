@@ -45,11 +45,8 @@ namespace PrilaTix
                     RegDat = FT260_I2CFunctions.FT260_Read_I2C(RegAdd_Output, 0x06, BytesToRead);
                 }
 
-                int Data_Value = 0;
                 // The chip sends the code high byte first, as a signed 16-bit value.
-                Data_Value = (short)((RegDat[0] << 8) | (RegDat[1]));
-
-                return Data_Value;
+                return (short)((RegDat[0] << 8) | (RegDat[1]));
             }
             catch (Exception e)
             {

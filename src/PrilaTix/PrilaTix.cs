@@ -53,8 +53,7 @@ namespace PrilaTix
                 string Timestamp = DateTime.UtcNow.ToString();
                 // A tab separates the timestamp from the message, so each line splits into two
                 // columns.
-                string Text = "\t";
-                sw.WriteLine(Timestamp + Text + ErrorMessage);
+                sw.WriteLine(Timestamp + "\t" + ErrorMessage);
                 sw.Close();
             }
             catch(Exception Ex)
@@ -135,17 +134,15 @@ namespace PrilaTix
         public static string GetI2C_Error(int number)
         {
             string Message = "";
-            int num = number;
             String Error = "";
-            // This starting value is overwritten in the first loop pass.
-            byte i2c_status = (byte)num;
+            byte i2c_status;
             try
             {
                 for (int i = 0; i < 7; i++)
                 {
-                    // The shift binds tighter than the AND, so this is num & (1 << i), a
+                    // The shift binds tighter than the AND, so this is number & (1 << i), a
                     // single-bit mask.
-                    i2c_status = (byte)(num & 1 << i);
+                    i2c_status = (byte)(number & 1 << i);
 
                     switch (i2c_status)
                     {
@@ -310,7 +307,7 @@ namespace PrilaTix
                     if (res != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
                         throw new Exception(FT260_Error.GetErrorByNumber((int)res));
                     else
-                        return (int)Value;
+                        return Value;
                 }
                 else
                     throw new Exception(FT260_Error.GetErrorByNumber((int)FT260_Dll_Functions.FT260_STATUS.FT260_DEVICE_NOT_FOUND));
@@ -494,7 +491,7 @@ namespace PrilaTix
         {
             try
             {
-                FT260_Dll_Functions.FT260_STATUS res = FT260_Dll_Functions.FT260_SetWakeupInterrupt((IntPtr)Device, status);
+                FT260_Dll_Functions.FT260_STATUS res = FT260_Dll_Functions.FT260_SetWakeupInterrupt(Device, status);
                 if (res != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
                     throw new Exception(FT260_Error.GetErrorByNumber((int)res));
                 return true;
@@ -615,7 +612,7 @@ namespace PrilaTix
                         I2C_Error_Names.Add(I2C_Errors[i]);
                     }
                     else
-                        I2C_Error_Names.Add(0.ToString());
+                        I2C_Error_Names.Add("0");
                 }
 
                 return I2C_Error_Names;
@@ -817,7 +814,7 @@ namespace PrilaTix
                         throw new Exception("ErrorNumber" + status.ToString() + " Error Message: " + FT260_Error.GetI2C_Error(status));
 
                     // A short read is treated as a failure, as in FT260_Read_I2C.
-                    if (Read_Length != (long)bytesEffected)
+                    if (Read_Length != bytesEffected)
                         throw new Exception("amoung of readed Bytes is not valid");
 
                     return Read_Data;
@@ -869,7 +866,7 @@ namespace PrilaTix
                     throw new Exception(FT260_Error.GetErrorByNumber((int)res));
 
                 // A short read is treated as a failure even when the driver returned OK.
-                if (Read_Length != (long)bytesEffected)
+                if (Read_Length != bytesEffected)
                     throw new Exception("amoung of readed Bytes is not valid");
 
                 // The status is read again after the transfer. The earlier value in I2C_Status is
@@ -1080,9 +1077,7 @@ namespace PrilaTix
 
             try
             {
-                FT260_Dll_Functions.FT260_STATUS status;
-
-                status = FT260_Dll_Functions.FT260_CreateDeviceList(ref DeviceList);
+                FT260_Dll_Functions.FT260_CreateDeviceList(ref DeviceList);
                 List<string> Devices = new List<string>();
                 // The buffer holds 128 characters. 127 is passed so that one place is left for the
                 // terminator.
@@ -1275,8 +1270,6 @@ namespace PrilaTix
             }
             foreach (var device in collection)
             {
-                // This value is read but not used.
-                var String = (string)device.GetPropertyValue("DeviceID");
                 // Matches on the manufacturer text or on this exact description. A device whose
                 // DeviceID does not parse throws from the USBDeviceInfo constructor.
                 if (((string)device.GetPropertyValue("Manufacturer") == "Braintechnology") || ((string)device.GetPropertyValue("Description") == "Cypress FX2LP No EEPROM Device"))
@@ -1373,8 +1366,6 @@ namespace PrilaTix
 
                 if (Connected_Device == "FT260")
                 {
-                    IntPtr device = FT260_Init.GetDevice;
-                    
                     // GPIO is configured only after the handle has been shared by the init call.
                     Sensor_Xplorer_Lib.ConfigGPIO(1, 0, 1);
                     Connection_Status = true;
