@@ -50,9 +50,9 @@ namespace CalsaZa
         {
             try
             {
-                Int32 data=0;
+                Int32 ChipVersion=0;
 
-                if(FT260_Dll_Functions.FT260_GetChipVersion(Device, ref data) != 0)
+                if(FT260_Dll_Functions.FT260_GetChipVersion(Device, ref ChipVersion) != 0)
                 {
                     Connected = false;
 

@@ -659,18 +659,18 @@ namespace CalsaZa
 
         static public bool I2CWriteBytes(Byte SlaveAdress, int Write_I2C_Flag, Byte[] Data)
         {
-            bool read = false;
+            bool ready = false;
             try
             {
                 if (Init_USB_SelectDevice.Get_Connected_Device == "FT260")
                 {
-                    read = FT260_I2CFunctions.FT260_WriteI2C(SlaveAdress, Write_I2C_Flag, Data);
+                    ready = FT260_I2CFunctions.FT260_WriteI2C(SlaveAdress, Write_I2C_Flag, Data);
                 }
                 else
                 {
                     throw new Exception("no device is connected");
                 }
-                return read;
+                return ready;
             }
             catch (Exception ex)
             {

@@ -13,11 +13,11 @@ namespace PrilaTix
         {
             try
             {
-                byte RegAdd_Config = 0x90;//Default config
+                byte Default_Config = 0x90;//Default config
                 // With any other adapter nothing is written, yet true is still returned.
                 if (Init_USB_SelectDevice.Get_Connected_Device == "FT260")
                 {
-                    byte[] RegDatArr = { RegAdd_Config };
+                    byte[] RegDatArr = { Default_Config };
                     FT260_I2CFunctions.FT260_WriteI2C(0x68, 0x06, RegDatArr);
                 }
                 return true;
@@ -39,10 +39,10 @@ namespace PrilaTix
                 // write still leads to a read attempt.
                 SetConfiguration();//initial configuration
 
-                byte RegAdd_Output = 0x68;//Device Adrress
+                byte I2C_Address = 0x68;//Device Adrress
                 if (Init_USB_SelectDevice.Get_Connected_Device == "FT260")
                 {
-                    RegDat = FT260_I2CFunctions.FT260_Read_I2C(RegAdd_Output, 0x06, BytesToRead);
+                    RegDat = FT260_I2CFunctions.FT260_Read_I2C(I2C_Address, 0x06, BytesToRead);
                 }
 
                 // The chip sends the code high byte first, as a signed 16-bit value.

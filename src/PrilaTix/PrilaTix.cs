@@ -135,65 +135,65 @@ namespace PrilaTix
         {
             string Message = "";
             String Error = "";
-            byte i2c_status;
+            byte status_bit;
             try
             {
                 for (int i = 0; i < 7; i++)
                 {
                     // The shift binds tighter than the AND, so this is number & (1 << i), a
                     // single-bit mask.
-                    i2c_status = (byte)(number & 1 << i);
+                    status_bit = (byte)(number & 1 << i);
 
-                    switch (i2c_status)
+                    switch (status_bit)
                     {
                         case 1:
                             Message = " controller busy: all other status bits invalid";
                             ErrorHandler.SetErrorMessage = Message;
-                            ErrorHandler.SetErrorNumber = i2c_status;
+                            ErrorHandler.SetErrorNumber = status_bit;
                             Error += Message + ";\n";
-                            WriteErrorLog(Message + " " + i2c_status.ToString("X"));
+                            WriteErrorLog(Message + " " + status_bit.ToString("X"));
                             break;
                         case 2:
                             Message = "error condition";
                             ErrorHandler.SetErrorMessage = Message;
-                            ErrorHandler.SetErrorNumber = i2c_status;
+                            ErrorHandler.SetErrorNumber = status_bit;
                             Error += Message + ";\n";
-                            WriteErrorLog(Message + " " + i2c_status.ToString("X"));
+                            WriteErrorLog(Message + " " + status_bit.ToString("X"));
                             break;
                         case 4:
                             Message = "slave address was not acknowledged during last operation";
                             ErrorHandler.SetErrorMessage = Message;
-                            ErrorHandler.SetErrorNumber = i2c_status;
+                            ErrorHandler.SetErrorNumber = status_bit;
                             Error += Message + ";\n";
-                            WriteErrorLog(Message + " " + i2c_status.ToString("X"));
+                            WriteErrorLog(Message + " " + status_bit.ToString("X"));
                             break;
                         case 8:
                             Message = "data not acknowledged during last operation";
                             ErrorHandler.SetErrorMessage = Message;
-                            ErrorHandler.SetErrorNumber = i2c_status;
+                            ErrorHandler.SetErrorNumber = status_bit;
                             Error += Message + ";\n";
-                            WriteErrorLog(Message + " " + i2c_status.ToString("X"));
+                            WriteErrorLog(Message + " " + status_bit.ToString("X"));
                             break;
                         case 16:
                             Message = "arbitration lost during last operation";
                             ErrorHandler.SetErrorMessage = Message;
-                            ErrorHandler.SetErrorNumber = i2c_status;
+                            ErrorHandler.SetErrorNumber = status_bit;
                             Error += Message + ";\n";
-                            WriteErrorLog(Message + " " + i2c_status.ToString("X"));
+                            WriteErrorLog(Message + " " + status_bit.ToString("X"));
                             break;
                         case 32:
                             Message = "controller idle";
                             ErrorHandler.SetErrorMessage = Message;
-                            ErrorHandler.SetErrorNumber = i2c_status;
+                            ErrorHandler.SetErrorNumber = status_bit;
                             Error += Message + ";\n";
-                            WriteErrorLog(Message + " " + i2c_status.ToString("X"));
+                            WriteErrorLog(Message + " " + status_bit.ToString("X"));
                             break;
                         case 64:
                             Message = "bus busy";
                             ErrorHandler.SetErrorMessage = Message;
-                            ErrorHandler.SetErrorNumber = i2c_status;
+                            ErrorHandler.SetErrorNumber = status_bit;
                             Error += Message + ";\n";
-                            WriteErrorLog(Message + " " + i2c_status.ToString("X"));
+                            WriteErrorLog(Message + " " + status_bit.ToString("X"));
                             break;
                         default:
                             break;
@@ -778,7 +778,7 @@ namespace PrilaTix
                     byte[] Read_Data = new Byte[Read_Length];
                     byte[] Command_Array = new byte[1] { Command};
                     byte status = 0;
-                    UInt32 bytesEffected = 0;
+                    UInt32 bytesRead = 0;
                     UInt32 bytesWritten=0;
 
                     if ((Command_I2C_FLAG & 0x03) < 0x02 || (Command_I2C_FLAG & 0x03) > 0x03)
@@ -796,12 +796,12 @@ namespace PrilaTix
                     // read overload without a timeout, and every other version passes 1000.
                     if (FT260_Dll_Functions.FT260_Lib_Version == "1.0.0.0")
                     {
-                        res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAddress, Read_I2C_FLAG, Read_Data, (UInt32)Read_Length, ref bytesEffected);
+                        res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAddress, Read_I2C_FLAG, Read_Data, (UInt32)Read_Length, ref bytesRead);
                         FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
                     }
                     else
                     {
-                        res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAddress, Read_I2C_FLAG, Read_Data, (UInt32)Read_Length, ref bytesEffected, 1000);
+                        res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAddress, Read_I2C_FLAG, Read_Data, (UInt32)Read_Length, ref bytesRead, 1000);
                         FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
                     }
                     if (res != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
@@ -814,7 +814,7 @@ namespace PrilaTix
                         throw new Exception("ErrorNumber" + status.ToString() + " Error Message: " + FT260_Error.GetI2C_Error(status));
 
                     // A short read is treated as a failure, as in FT260_Read_I2C.
-                    if (Read_Length != bytesEffected)
+                    if (Read_Length != bytesRead)
                         throw new Exception("amoung of readed Bytes is not valid");
 
                     return Read_Data;
@@ -843,7 +843,7 @@ namespace PrilaTix
                 FT260_Dll_Functions.FT260_STATUS res = FT260_Dll_Functions.FT260_STATUS.FT260_OK;
                 // No device check is made here, unlike the other methods in this class.
                 byte[] Read_Data = new Byte[Read_Length];
-                UInt32 bytesEffected = 0;
+                UInt32 bytesRead = 0;
                 byte status = 0;
 
                 if ((Read_I2C_Flag & 0x03) < 0x02 || (Read_I2C_Flag & 0x03) > 0x03)
@@ -853,12 +853,12 @@ namespace PrilaTix
                 // in the opposite order.
                 if(FT260_Dll_Functions.FT260_Lib_Version  != "1.0.0.0")
                 {
-                    res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAdress, Read_I2C_Flag, Read_Data, (UInt32)Read_Length, ref bytesEffected,1000);
+                    res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAdress, Read_I2C_Flag, Read_Data, (UInt32)Read_Length, ref bytesRead,1000);
                     FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
                 }
                 else
                 {
-                    res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAdress, Read_I2C_Flag, Read_Data, (UInt32)Read_Length, ref bytesEffected);
+                    res = FT260_Dll_Functions.FT260_I2CMaster_Read(Device, SlaveAdress, Read_I2C_Flag, Read_Data, (UInt32)Read_Length, ref bytesRead);
                     FT260_Dll_Functions.FT260_I2CMaster_GetStatus(Device, ref status);
                 }
                 I2C_Status = status;
@@ -866,7 +866,7 @@ namespace PrilaTix
                     throw new Exception(FT260_Error.GetErrorByNumber((int)res));
 
                 // A short read is treated as a failure even when the driver returned OK.
-                if (Read_Length != bytesEffected)
+                if (Read_Length != bytesRead)
                     throw new Exception("amoung of readed Bytes is not valid");
 
                 // The status is read again after the transfer. The earlier value in I2C_Status is
@@ -969,8 +969,8 @@ namespace PrilaTix
         {
             try
             {
-                int ChipMode = 0;
-                if (FT260_Dll_Functions.FT260_GetChipVersion(Device, ref ChipMode) != 0)
+                int ChipVersion = 0;
+                if (FT260_Dll_Functions.FT260_GetChipVersion(Device, ref ChipVersion) != 0)
                 {
                     Connected = false;
                     // Elapsed runs on a thread-pool thread, so Connected can change while another
@@ -1218,9 +1218,9 @@ namespace PrilaTix
                 // Expects a DeviceID of the form "XXX\VID_vvvv&PID_pppp\...". For
                 // "USB\VID_0403&PID_6030\1", Vid is "0403" and Pid is "6030". Any other shape
                 // throws IndexOutOfRangeException.
-                string[] exp = deviceID.Split('&');
-                this.Pid = exp[1].Split('\\')[0].Split('_')[1];
-                this.Vid = exp[0].Split('\\')[1].Split('_')[1];
+                string[] split_array = deviceID.Split('&');
+                this.Pid = split_array[1].Split('\\')[0].Split('_')[1];
+                this.Vid = split_array[0].Split('\\')[1].Split('_')[1];
             }
             public string DeviceID { get; private set; }
             public string PnpDeviceID { get; private set; }
