@@ -52,7 +52,7 @@ namespace CalsaZa
             {
                 Int32 ChipVersion=0;
 
-                if(FT260_Dll_Functions.FT260_GetChipVersion(Device, ref ChipVersion) != 0)
+                if(FT260_Dll_Functions.FT260_GetChipVersion(Device, ref ChipVersion) != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
                 {
                     Connected = false;
 

@@ -336,77 +336,77 @@ namespace CalsaZa
                             // Pin 0 shares its pin with an alternate function, which is switched
                             // off with 0 before the direction is set. Pins 7 (GPIO2 function) and
                             // 12 (GPIOG function) do the same.
-                            FT260_GPIOFunctions.FT260_SetGPIOAFunctions(0);
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0040, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIOAFunctions((int)FT260_Dll_Functions.FT260_GPIOA_Pin.FT260_GPIOA_GPIO);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_A, (Byte)Direction);
 
                             break;
                         case 1:
 
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0080, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_B, (Byte)Direction);
 
                             break;
 
                         case 2:
 
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0400, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_E, (Byte)Direction);
                             break;
                         case 3:
 
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0100, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_C, (Byte)Direction);
                             break;
                         case 4:
 
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0200, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_D, (Byte)Direction);
                             break;
                         case 5:
 
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0001, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_0, (Byte)Direction);
                             break;
                         case 6: //GPIO 1
 
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0002, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_1, (Byte)Direction);
 
                             break;
                         case 7:
 
-                            FT260_GPIOFunctions.FT260_SetGPIO2Functions(0);
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0004, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIO2Functions((int)FT260_Dll_Functions.FT260_GPIO2_Pin.FT260_GPIO2_GPIO);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_2, (Byte)Direction);
 
                             break;
 
                         case 8:    // INT      
                             // Wakeup/interrupt is disabled so the INT pin can act as plain GPIO.
                             FT260_GPIOFunctions.FT260_SetWakeupInterrupt(false);
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0008, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_3, (Byte)Direction);
 
                             break;
                         case 9:
 
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0800, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_F, (Byte)Direction);
 
                             break;
                         case 10:
 
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0010, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_4, (Byte)Direction);
 
                             break;
 
                         case 11:
 
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0020, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_5, (Byte)Direction);
 
                             break;
 
                         case 12:
 
-                            FT260_GPIOFunctions.FT260_SetGPIOGFunctions(0);
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x1000, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIOGFunctions((int)FT260_Dll_Functions.FT260_GPIOG_Pin.FT260_GPIOG_GPIO);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_G, (Byte)Direction);
 
                             break;
 
                         case 13:
 
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x2000, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_H, (Byte)Direction);
 
                             break;
                     }
@@ -437,72 +437,72 @@ namespace CalsaZa
                     {
                         case 0:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0040, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_A, Value);
 
                             break;
                         case 1:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0080, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_B, Value);
 
                             break;
 
                         case 2:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0400, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_E, Value);
                             break;
                         case 3:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0100, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_C, Value);
                             break;
                         case 4:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0200, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_D, Value);
                             break;
                         case 5:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0001, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_0, Value);
                             break;
                         case 6: //GPIO 1
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0002, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_1, Value);
 
                             break;
                         case 7:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0004, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_2, Value);
 
                             break;
 
                         case 8:    // INT      
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0008, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_3, Value);
 
                             break;
                         case 9:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0800, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_F, Value);
 
                             break;
                         case 10:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0010, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_4, Value);
 
                             break;
 
                         case 11:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x0020, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_5, Value);
 
 
                             break;
 
                         case 12:
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x1000, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_G, Value);
 
                             break;
 
                         case 13:
 
-                            FT260_GPIOFunctions.FT260_WriteGPIO(0x2000, Value);
+                            FT260_GPIOFunctions.FT260_WriteGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_H, Value);
 
                             break;
                     }
@@ -534,63 +534,63 @@ namespace CalsaZa
                     {
                         case 0:
 
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0040);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_A);
                             break;
 
                         case 1:
 
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0080);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_B);
                             break;
 
                         case 2:
 
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0400);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_E);
                             break;
 
                         case 3:
 
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0100);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_C);
                             break;
 
                         case 4:
 
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0200);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_D);
                             break;
 
                         case 5:
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0001);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_0);
                             break;
 
                         case 6: //GPIO 1
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0002);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_1);
                             break;
 
                         case 7:    //GPIO 2          
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0004);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_2);
                             break;
 
                         case 8:    // INT    
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0008);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_3);
                             break;
 
                         case 9:
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0800);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_F);
                             break;
 
                         case 10:
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0010);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_4);
                             break;
 
                         case 11:
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x0020);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_5);
                             break;
 
                         case 12:
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x1000);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_G);
                             break;
 
                         case 13:
-                            Value = FT260_GPIOFunctions.FT260_ReadGPIO(0x2000);
+                            Value = FT260_GPIOFunctions.FT260_ReadGPIO((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_H);
                             break;
 
                     }
@@ -912,21 +912,21 @@ namespace CalsaZa
                         case 1: //GPIO 0
 
 
-                            FT260_GPIOFunctions.FT260_SetGPIOAFunctions(0);
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0040, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIOAFunctions((int)FT260_Dll_Functions.FT260_GPIOA_Pin.FT260_GPIOA_GPIO);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_A, (Byte)Direction);
 
 
                             break;
 
                         case 2: //GPIO 2
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0400, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_E, (Byte)Direction);
 
                             break;
 
                         case 0: //GPIO 7 STC31
 
-                            FT260_GPIOFunctions.FT260_SetGPIO2Functions(0);
-                            FT260_GPIOFunctions.FT260_SetGPIODir(0x0004, (Byte)Direction);
+                            FT260_GPIOFunctions.FT260_SetGPIO2Functions((int)FT260_Dll_Functions.FT260_GPIO2_Pin.FT260_GPIO2_GPIO);
+                            FT260_GPIOFunctions.FT260_SetGPIODir((int)FT260_Dll_Functions.FT260_GPIO.FT260_GPIO_2, (Byte)Direction);
 
                             break;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using CalsaZa;
 
 namespace PrilaTix
 {
@@ -18,7 +19,7 @@ namespace PrilaTix
                 if (Init_USB_SelectDevice.Get_Connected_Device == "FT260")
                 {
                     byte[] RegDatArr = { Default_Config };
-                    FT260_I2CFunctions.FT260_WriteI2C(0x68, 0x06, RegDatArr);
+                    FT260_I2CFunctions.FT260_WriteI2C(0x68, (int)FT260_Dll_Functions.FT260_I2C_FLAG.FT260_I2C_START_AND_STOP, RegDatArr);
                 }
                 return true;
             }
@@ -42,7 +43,7 @@ namespace PrilaTix
                 byte I2C_Address = 0x68;//Device Adrress
                 if (Init_USB_SelectDevice.Get_Connected_Device == "FT260")
                 {
-                    RegDat = FT260_I2CFunctions.FT260_Read_I2C(I2C_Address, 0x06, BytesToRead);
+                    RegDat = FT260_I2CFunctions.FT260_Read_I2C(I2C_Address, (int)FT260_Dll_Functions.FT260_I2C_FLAG.FT260_I2C_START_AND_STOP, BytesToRead);
                 }
 
                 // The chip sends the code high byte first, as a signed 16-bit value.

@@ -946,7 +946,7 @@ namespace PrilaTix
         /// </summary>
         static IntPtr Device = new IntPtr();
         static Int32 DeviceList = -1;
-        static String ErrorMessage = FT260_Error.GetErrorByNumber(0);
+        static String ErrorMessage = FT260_Error.GetErrorByNumber((int)FT260_Dll_Functions.FT260_STATUS.FT260_OK);
         static int ErrorCode = (int)FT260_Dll_Functions.FT260_STATUS.FT260_OK;
         /// <summary>
         /// These are the VID and PID used by FT260_init_VID_PID. They must match the
@@ -970,7 +970,7 @@ namespace PrilaTix
             try
             {
                 int ChipVersion = 0;
-                if (FT260_Dll_Functions.FT260_GetChipVersion(Device, ref ChipVersion) != 0)
+                if (FT260_Dll_Functions.FT260_GetChipVersion(Device, ref ChipVersion) != FT260_Dll_Functions.FT260_STATUS.FT260_OK)
                 {
                     Connected = false;
                     // Elapsed runs on a thread-pool thread, so Connected can change while another
