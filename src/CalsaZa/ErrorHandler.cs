@@ -66,8 +66,7 @@ namespace CalsaZa
             try
             {
                 String TimeStamp = DateTime.UtcNow.ToString();
-                String Seperator = "\t";
-                file.WriteLine(TimeStamp + Seperator + ErrorMessage);
+                file.WriteLine(TimeStamp + "\t" + ErrorMessage);
                 file.Close();
 
                 // After a successful append this always throws the message as an exception, so

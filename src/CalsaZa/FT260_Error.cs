@@ -36,8 +36,7 @@ namespace CalsaZa
             try
             {
                     String TimeStamp = DateTime.UtcNow.ToString();
-                    String Seperator = "\t";
-                    file.WriteLine(TimeStamp + Seperator + ErrorMessage);
+                    file.WriteLine(TimeStamp + "\t" + ErrorMessage);
                     file.Close();
             }
              catch (Exception e)
@@ -129,9 +128,8 @@ namespace CalsaZa
         public static string GetI2C_Error(int number)
         {
             string Error = "";
-            int error = number;
             string message = "";
-            byte err = (byte)error;
+            byte err;
 
             
 
@@ -141,7 +139,7 @@ namespace CalsaZa
                 {
 
                     // err holds only the bit under test, so it is either 0 or exactly 1 << i.
-                    err = (byte)(error & (1 << i));
+                    err = (byte)(number & (1 << i));
 
                     switch (err)
                     {

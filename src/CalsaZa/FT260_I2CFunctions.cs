@@ -177,11 +177,11 @@ namespace CalsaZa
             {
                 // Keeps only the two start bits of the flag; exactly one of them must be set for a
                 // valid transfer start.
-                var i2c_no_stop = I2C_FLAG & ((int)I2C_FLAG_Enum.FT260_I2C_START | (int)I2C_FLAG_Enum.FT260_I2C_REPEATED_START);
+                var start_bits = I2C_FLAG & ((int)I2C_FLAG_Enum.FT260_I2C_START | (int)I2C_FLAG_Enum.FT260_I2C_REPEATED_START);
                                 
                 // A missing start bit only shows a message box; the write is still sent
                 // afterwards.
-                if(!(i2c_no_stop == ((int)I2C_FLAG_Enum.FT260_I2C_START) || i2c_no_stop == ((int)I2C_FLAG_Enum.FT260_I2C_REPEATED_START)))
+                if(!(start_bits == ((int)I2C_FLAG_Enum.FT260_I2C_START) || start_bits == ((int)I2C_FLAG_Enum.FT260_I2C_REPEATED_START)))
                 {
                     System.Windows.Forms.MessageBox.Show("Start condition is missing",
                                                          "Error",
